@@ -23,7 +23,7 @@ namespace SmoothCopy {
 					DefinedParameters.help, DefinedParameters.helpShort1, DefinedParameters.helpShort2,
 					DefinedParameters.version, DefinedParameters.versionShort,
 					DefinedParameters.quiet, DefinedParameters.quietShort};
-			SmoothCopier SmoothCopier;
+			SmoothCopier smoothCopier;
 			try {
 				myGetOptions.SetOpts(definedParams);
 				myGetOptions.Parse();
@@ -59,7 +59,7 @@ namespace SmoothCopy {
 				}
 				try {
 					// Only the first non-option argument is used; any further ones are ignored.
-					SmoothCopier = new SmoothCopier(myGetOptions.Args[0].ToString(), new Relay(Output));
+					smoothCopier = new SmoothCopier(myGetOptions.Args[0].ToString(), new Relay(Output));
 				} catch (Exception eBoom) {
 					Console.WriteLine("Error reading Grab Pack: " + eBoom.Message);
 					return;
@@ -67,23 +67,23 @@ namespace SmoothCopy {
 				// When both long and short forms are given, the long form wins. The same rule
 				// holds for the next three options.
 				if (myGetOptions.IsDefined(DefinedParameters.sourceRoot) || myGetOptions.IsDefined(DefinedParameters.sourceRootShort)) {
-					SmoothCopier.SourceRoot = (myGetOptions.IsDefined(DefinedParameters.sourceRoot)) ? myGetOptions.GetOptionArg(DefinedParameters.sourceRoot) : myGetOptions.GetOptionArg(DefinedParameters.sourceRootShort);
+					smoothCopier.SourceRoot = (myGetOptions.IsDefined(DefinedParameters.sourceRoot)) ? myGetOptions.GetOptionArg(DefinedParameters.sourceRoot) : myGetOptions.GetOptionArg(DefinedParameters.sourceRootShort);
 				}
 				if (myGetOptions.IsDefined(DefinedParameters.destinationRoot) || myGetOptions.IsDefined(DefinedParameters.destinationRootShort)) {
-					SmoothCopier.DestinationRoot = (myGetOptions.IsDefined(DefinedParameters.destinationRoot)) ? myGetOptions.GetOptionArg(DefinedParameters.destinationRoot) : myGetOptions.GetOptionArg(DefinedParameters.destinationRootShort);
+					smoothCopier.DestinationRoot = (myGetOptions.IsDefined(DefinedParameters.destinationRoot)) ? myGetOptions.GetOptionArg(DefinedParameters.destinationRoot) : myGetOptions.GetOptionArg(DefinedParameters.destinationRootShort);
 				}
 				if (myGetOptions.IsDefined(DefinedParameters.distribution) || myGetOptions.IsDefined(DefinedParameters.distributionShort)) {
 					// A comma-separated list, e.g. "a,b" becomes {"a", "b"}. Empty entries from
 					// ",," or a trailing comma are kept.
-					SmoothCopier.DistributionTypes = (myGetOptions.IsDefined(DefinedParameters.distribution)) ? myGetOptions.GetOptionArg(DefinedParameters.distribution).Split(new char[] {','}) : myGetOptions.GetOptionArg(DefinedParameters.distributionShort).Split(new char[] {','});
+					smoothCopier.DistributionTypes = (myGetOptions.IsDefined(DefinedParameters.distribution)) ? myGetOptions.GetOptionArg(DefinedParameters.distribution).Split(new char[] {','}) : myGetOptions.GetOptionArg(DefinedParameters.distributionShort).Split(new char[] {','});
 				}
 				if (myGetOptions.IsDefined(DefinedParameters.inject) || myGetOptions.IsDefined(DefinedParameters.injectShort)) {
-					SmoothCopier.Inject = (myGetOptions.IsDefined(DefinedParameters.inject)) ? myGetOptions.GetOptionArg(DefinedParameters.inject) : myGetOptions.GetOptionArg(DefinedParameters.injectShort);
+					smoothCopier.Inject = (myGetOptions.IsDefined(DefinedParameters.inject)) ? myGetOptions.GetOptionArg(DefinedParameters.inject) : myGetOptions.GetOptionArg(DefinedParameters.injectShort);
 				}
 				// These two flags are always assigned, so their absence sets false rather than
 				// keeping a value from the configuration file.
-				SmoothCopier.OmitHiddenFolders = myGetOptions.IsDefined(DefinedParameters.ignoreHidden) || myGetOptions.IsDefined(DefinedParameters.ignoreHiddenShort);
-				SmoothCopier.OmitInjectInDestination = myGetOptions.IsDefined(DefinedParameters.omitInject) || myGetOptions.IsDefined(DefinedParameters.omitInjectShort);
+				smoothCopier.OmitHiddenFolders = myGetOptions.IsDefined(DefinedParameters.ignoreHidden) || myGetOptions.IsDefined(DefinedParameters.ignoreHiddenShort);
+				smoothCopier.OmitInjectInDestination = myGetOptions.IsDefined(DefinedParameters.omitInject) || myGetOptions.IsDefined(DefinedParameters.omitInjectShort);
 			} catch (Exception eSucks) {
 				Console.WriteLine(eSucks.Message);
 				Console.WriteLine(eSucks.StackTrace);
@@ -91,9 +91,9 @@ namespace SmoothCopy {
 				return;
 			}
 			try {
-				// Outside the setup try, so SmoothCopier is assigned on every path that reaches
+				// Outside the setup try, so smoothCopier is assigned on every path that reaches
 				// here.
-				SmoothCopier.CopyFiles();
+				smoothCopier.CopyFiles();
 			} catch (Exception eGrr) {
 				Console.WriteLine(eGrr.InnerException);
 				Console.WriteLine("Error: " + eGrr.Message + " when trying to copy files");
